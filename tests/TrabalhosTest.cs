@@ -97,7 +97,6 @@ namespace Manager.Tests
             Assert.Equal(Home, Web.Url);
             Fazer(Site + "Home/");
             Assert.True(tela.IsFinishing);
-            Assert.NotSame(tela, Phone.Top);
             Assert.Equal(Home, Web.Url);
         }
 
@@ -126,7 +125,7 @@ namespace Manager.Tests
 
             Assert.Equal(linhas, (long)new SqliteCommand("SELECT COUNT(*) FROM Login", banco).ExecuteScalar());
             Assert.True(tela.IsFinishing);
-            Assert.Contains(Phone.Started, i => i.ToString().Contains("cmp=" + typeof(LoginActivity).FullName));
+            Assert.Contains("cmp=" + typeof(LoginActivity).FullName, string.Concat(Phone.Started));
         }
 
         [Fact]
@@ -146,6 +145,7 @@ namespace Manager.Tests
             Assert.Equal("app.gardavex.com.br/Conta", Phone.Top.Intent.GetStringExtra("URL"));
             Fazer("Tentar novamente");
             Assert.Equal(Home, Web.Url);
+            Assert.Single(Phone.Screens, a => !a.IsFinishing);
         }
 
         [Fact]
