@@ -48,7 +48,9 @@ namespace Android
         }
 
         internal static readonly XNamespace A = "http://schemas.android.com/apk/res/android";
-        internal static XElement Root => XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Properties", "AndroidManifest.xml")).Root;
+        static XElement root;
+
+        internal static XElement Root => root ??= XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Properties", "AndroidManifest.xml")).Root;
     }
 }
 
