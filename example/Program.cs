@@ -34,10 +34,8 @@ namespace Example
         public static void Fazer(string linha)
         {
             string[] partes = linha.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            Android.Net.Uri[] uris = partes.Skip(1).Select(Android.Net.Uri.Parse).ToArray();
             Activity tela = Phone.Top;
             WebView web = tela?.FindViewById(Manager.Resource.Id.webApp) as WebView;
-            Android.Widget.Button botao = new[] { -1, -2 }.Select(b => Phone.Dialog?.GetButton(b)).FirstOrDefault(b => b?.Text == linha);
             switch (partes.FirstOrDefault())
             {
                 case "back":
@@ -47,6 +45,7 @@ namespace Example
                     Mostrar("OnShowFileChooser " + web.WebChromeClient.OnShowFileChooser(web, new Campo(), null));
                     break;
                 case "ok":
+                    Android.Net.Uri[] uris = partes.Skip(1).Select(Android.Net.Uri.Parse).ToArray();
                     Intent resposta = uris.Length == 0 ? null : uris.Length == 1 ? new Intent().SetData(uris[0]) : new Intent { ClipData = ClipData.NewRawUri("", uris[0]) };
                     Array.ForEach(uris.Skip(1).ToArray(), uri => resposta.ClipData.AddItem(new ClipData.Item(uri)));
                     Phone.ReturnResult(Result.Ok, resposta);
@@ -62,6 +61,7 @@ namespace Example
                     Phone.Installed.Add(partes[1]);
                     break;
                 default:
+                    Android.Widget.Button botao = new[] { -1, -2 }.Select(b => Phone.Dialog?.GetButton(b)).FirstOrDefault(b => b?.Text == linha);
                     if (botao != null)
                     {
                         botao.PerformClick();
