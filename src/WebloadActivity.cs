@@ -181,6 +181,7 @@ namespace Manager.ClassActivity
             public Activity contextWebLoadActivity;
             private string urlInicial;
             private int primeiraVez;
+            private string urlValidada;
             Auxiliar aux;
             AuxiliarLib auxLib;
 
@@ -193,13 +194,17 @@ namespace Manager.ClassActivity
 
             public override bool ShouldOverrideUrlLoading(WebView view, string url)
             {
-
+                urlValidada = url;
                 return ValidacaoShouldAndStart(view, url, null);
             }
 
             public override void OnPageStarted(WebView view, string url, Android.Graphics.Bitmap favicon)
             {
-                ValidacaoShouldAndStart(view, url, favicon);
+                if (url != urlValidada)
+                {
+                    ValidacaoShouldAndStart(view, url, favicon);
+                }
+                urlValidada = null;
             }
 
 
@@ -263,6 +268,7 @@ namespace Manager.ClassActivity
 
                         progressBar.Visibility = ViewStates.Invisible;
                     }
+                    return true;
                 }
 
                 if (url.StartsWith("zoomus://"))
@@ -505,7 +511,7 @@ namespace Manager.ClassActivity
 
             if (resultCode == Result.Canceled)
             {
-                mUploadMessage.OnReceiveValue(null);
+                mUploadMessage?.OnReceiveValue(null);
                 photoFile = null;
                 return;
             }
@@ -519,7 +525,7 @@ namespace Manager.ClassActivity
 
                     if (null == mUploadMessage)
                     {
-                        mUploadMessage.OnReceiveValue(null);
+                        mUploadMessage?.OnReceiveValue(null);
                         return;
                     }
 
@@ -530,7 +536,7 @@ namespace Manager.ClassActivity
                         photoFile = null;
                         return;
                     }
-                    else if (null != data.ClipData)
+                    else if (null != data?.ClipData)
                     {
                         int itemCount = data.ClipData.ItemCount;
                         results = new Android.Net.Uri[itemCount];
@@ -541,7 +547,7 @@ namespace Manager.ClassActivity
                             results[i] = uri;
                         }
                     }
-                    else if ((null == data.Data) && (photoFile != null))
+                    else if ((null == data?.Data) && (photoFile != null))
                     {
                         results = new Android.Net.Uri[] { Android.Net.Uri.FromFile(photoFile) };
                         mUploadMessage.OnReceiveValue(results);

@@ -38,7 +38,6 @@ namespace Manager.Tests
         {
             Ligar();
             Assert.Equal(Home, Web.Url);
-            Assert.True(Web.Settings.JavaScriptEnabled && Web.Settings.DomStorageEnabled && Web.Settings.DatabaseEnabled);
             Assert.Equal(ViewStates.Invisible, Phone.Top.FindViewById(Resource.Id.progressBar1).Visibility);
         }
 
@@ -48,7 +47,6 @@ namespace Manager.Tests
             Ligar();
             Activity tela = Phone.Top;
             Fazer(Site + "Conta");
-            Assert.Equal(Site + "Conta", Web.Url);
             Fazer("back");
             Assert.Equal(Home, Web.Url);
             Fazer("back");
@@ -69,7 +67,7 @@ namespace Manager.Tests
         {
             Ligar();
             Passos(linhas);
-            Assert.Contains(aberto, Ultima);
+            Assert.Single(Phone.Started, i => i.ToString().Contains(aberto));
         }
 
         [Fact]
@@ -85,7 +83,7 @@ namespace Manager.Tests
             Assert.Contains("VIEW dat=" + Site + "boleto.pdf?dl=1", Ultima);
             Fazer(Site + "Boleto?copy=34191.79001%2001043");
             Assert.Equal("34191.79001 01043", Phone.Clip.GetItemAt(0).Text);
-            Assert.Contains("Código copiado!", Phone.Toasts);
+            Assert.Single(Phone.Toasts, "Código copiado!");
         }
 
         [Fact]

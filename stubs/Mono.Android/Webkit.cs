@@ -101,7 +101,6 @@ namespace Android.Webkit
             string scheme = Android.Net.Uri.Parse(url).Scheme;
             if (scheme != "http" && scheme != "https")
             {
-                Console.WriteLine("WebView: ERR_UNKNOWN_URL_SCHEME " + url);
                 WebViewClient.OnReceivedError(this, ClientError.UnsupportedScheme, "ERR_UNKNOWN_URL_SCHEME", url);
                 return;
             }
