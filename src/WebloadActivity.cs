@@ -255,9 +255,9 @@ namespace Manager.ClassActivity
                 {
                     if (aux.IsAppInstalled("br.com.quametor.manager"))
                     {
-                        string[] questions = url.Split('=');
+                        string[] partes = url.Split('=');
 
-                        Intent intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse("managerassembleias://logintoken/" + questions[1]));
+                        Intent intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse("managerassembleias://logintoken/" + partes[1]));
                         intent.AddFlags(ActivityFlags.ClearTask);
                         contextWebLoadActivity.StartActivity(intent);
                         progressBar.Visibility = ViewStates.Invisible;
