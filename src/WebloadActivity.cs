@@ -394,13 +394,12 @@ namespace Manager.ClassActivity
                         {
                             if (url.Contains("chamarapp"))
                             {
-                                List<AbrirOutroApp> abrirOutroApp = new List<AbrirOutroApp>();
-                                abrirOutroApp = globalClass.RetornarApps();
+                                List<AbrirOutroApp> abrirOutroApp = globalClass.RetornarApps();
                                 foreach (var item in abrirOutroApp)
                                 {
                                     if (url.Contains(item.Package))
                                     {
-                                        Intent intencao = new Intent(Intent.ActionView);
+                                        Intent intencao;
 
                                         view.StopLoading();
                                         intencao = contextWebLoadActivity.PackageManager.GetLaunchIntentForPackage(item.UrlAbrirApp);
