@@ -399,10 +399,8 @@ namespace Manager.ClassActivity
                                 {
                                     if (url.Contains(item.Package))
                                     {
-                                        Intent intencao;
-
                                         view.StopLoading();
-                                        intencao = contextWebLoadActivity.PackageManager.GetLaunchIntentForPackage(item.UrlAbrirApp);
+                                        Intent intencao = contextWebLoadActivity.PackageManager.GetLaunchIntentForPackage(item.UrlAbrirApp);
                                         if (intencao != null)
                                         {
                                             contextWebLoadActivity.StartActivity(intencao);
