@@ -61,7 +61,7 @@ namespace Example
                     Phone.Installed.Add(partes[1]);
                     break;
                 default:
-                    Android.Widget.Button botao = new[] { -1, -2 }.Select(b => Phone.Dialog?.GetButton(b)).FirstOrDefault(b => b?.Text == linha);
+                    Android.Widget.Button botao = Enum.GetValues<DialogButtonType>().Select(b => Phone.Dialog?.GetButton((int)b)).FirstOrDefault(b => b?.Text == linha);
                     if (botao != null)
                     {
                         botao.PerformClick();
